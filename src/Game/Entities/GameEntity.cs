@@ -1,0 +1,6 @@
+namespace GalsaNia.Core.Game.Entities
+{
+    public class GameEntity
+    {
+    }
+}

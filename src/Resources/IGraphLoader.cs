@@ -1,0 +1,7 @@
+namespace GalsaNia.Core.Resources
+{
+    public interface IGraphLoader
+    {
+        void Load(IGraphSerializer data);
+    }
+}

@@ -1,0 +1,8 @@
+namespace GalsaNia.Core.Resources
+{
+    public interface IManifestLoader
+    {
+        void LoadManifest(string data);
+        void AddLoader(string elementName, IGraphLoader loader);
+    }
+}

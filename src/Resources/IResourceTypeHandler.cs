@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace GalsaNia.Core.Resources
+{
+    public interface IResourceTypeHandler
+    {
+        IEnumerator Handle(ResourceDefinition def, object data);
+    }
+}

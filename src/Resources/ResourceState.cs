@@ -1,0 +1,11 @@
+namespace GalsaNia.Core.Resources
+{
+    public enum ResourceState
+    {
+        Unloaded,
+        Loading,
+        Loaded,
+        LoadedUnloaded,
+        Failed
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaNia.Core.Service
+{
+    public interface IServiceLocator
+    {
+    }
+}

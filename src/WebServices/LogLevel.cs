@@ -1,0 +1,8 @@
+namespace GalsaNia.Core.WebServices
+{
+    public enum LogLevel
+    {
+        Log,
+        Error
+    }
+}
