@@ -18,7 +18,7 @@ namespace GalsaNia.Core.Util
                 if (Enum.IsDefined(typeof(TEnum), value) | value.ToString().Contains(","))
                     return value;
                 
-                Logger.Log("[Error:r]" + aString + " is not an underlying value of the" + typeof(TEnum) + "enumeration.");
+                Logger.Log("[Error:r]" + aString + " is not an underlying value of the " + typeof(TEnum) + " enumeration.");
             }
             catch (ArgumentException)
             {

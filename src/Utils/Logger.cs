@@ -87,12 +87,12 @@ namespace GalsaNia.Core.Utils
 		public static void ResetTime ()
 		{
 			_lastTimelog = _stopwatch.ElapsedMilliseconds;	
+			_lastTicks = _stopwatch.ElapsedTicks;
 		}
 
         /// <summary>
-        /// Milliseconds count from the last TimeLog or ResetTime; ticks count only from the last
-        /// TimeLog, because ResetTime leaves them. For example, a mark at 100 ms and a call at 250
-        /// ms logs 150ms.
+        /// Milliseconds and ticks count from the last TimeLog or ResetTime. For example, a mark at
+        /// 100 ms and a call at 250 ms logs 150ms.
         /// </summary>
         [Conditional("DEBUG")]
 		public static void TimeLog(string tag)
