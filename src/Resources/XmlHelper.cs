@@ -137,8 +137,9 @@ namespace GalsaNia.Core.Resources
 
         public IGraphSerializer GetParent()
         {
-            // For the document element the parent is the XmlDocument, so the wrapper holds null.
-            return new XmlHelper(xml.ParentNode as XmlElement);
+            // For the document element the parent is the XmlDocument, so this returns null.
+            XmlElement node = xml.ParentNode as XmlElement;
+            return node == null ? null : new XmlHelper(node);
         }
 
         public IGraphSerializer CreateChildNode(string nodeName)

@@ -67,9 +67,13 @@ namespace GalsaNia.Core.Util
             where TCompare : IComparable
         {
             var minElement = default(T);
+            bool found = false;
 
-            foreach (var each in @this.Where(each => (Equals(minElement, default(T)) && !Equals(each, default(T))) || func(each).CompareTo(func(minElement)) < 0))
+            foreach (var each in @this.Where(each => !found || func(each).CompareTo(func(minElement)) < 0))
+            {
                 minElement = each;
+                found = true;
+            }
 
             return @this.Where(each => func(minElement).CompareTo(func(each)) == 0);
         }

@@ -188,6 +188,7 @@ namespace GalsaNia.Core.Tests
             list.Swap(0, 2);
             Assert.Equal(new[] { 2, 1, 3, 1 }, list);
             Assert.Equal(new[] { 1, 1 }, list.ElemenentsWithMin(each => each));
+            Assert.Equal(new[] { 0 }, new[] { 3, 0, 5 }.ElemenentsWithMin(each => each));
             Assert.Equal(new[] { 1, 1, 2, 3 }, list.GetRandomDistinctElements(4).OrderBy(each => each));
             Assert.Equal(list.Randomized(7), list.Randomized(7));
             Assert.Equal(new[] { 5 }, 5.Yield());

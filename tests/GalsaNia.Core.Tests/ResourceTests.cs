@@ -93,6 +93,8 @@ namespace GalsaNia.Core.Tests
             Assert.Equal("4", map.FindChildNode("cell", "id", "it's").GetAttribute("x"));
             Assert.Null(map.FindChildNode("cell", "id", "c"));
 
+            Assert.Equal("map", a.GetParent().Name);
+            Assert.Null(map.GetParent());
             map.MoveChildNode(b, -1);
             Assert.Equal("b", map.GetChildNode("cell", 0).GetAttribute("id"));
             map.RemoveChildNode(a);
