@@ -13,8 +13,7 @@ namespace GalsaNia.Core.Resources
             var doc = new XmlDocument();
             var node = doc.CreateElement(rootnodename);
             doc.AppendChild(node);
-            var result = new XmlHelper(node);
-            return result;
+            return new XmlHelper(node);
         }
 
         public IGraphSerializer CreateSerializer(string rootnodename, string data)
@@ -24,8 +23,7 @@ namespace GalsaNia.Core.Resources
             doc.XmlResolver = null;
             doc.LoadXml(data);
             // doc[rootnodename] is null when the root element has a different name.
-            var result = new XmlHelper(doc[rootnodename]);
-            return result;
+            return new XmlHelper(doc[rootnodename]);
         }
 
         /// <summary>
@@ -61,10 +59,10 @@ namespace GalsaNia.Core.Resources
             var destination = new MemoryStream();
 
             var properties = new byte[5];
-            source.Read(properties, 0, 5);
+            source.Read(properties, 0, properties.Length);
 
             var fileLengthBytes = new byte[8];
-            source.Read(fileLengthBytes, 0, 8);
+            source.Read(fileLengthBytes, 0, fileLengthBytes.Length);
             var fileLength = BitConverter.ToInt64(fileLengthBytes, 0);
 
             var decoder = new SevenZip.Compression.LZMA.Decoder();
@@ -76,9 +74,7 @@ namespace GalsaNia.Core.Resources
 
             var reader = new StreamReader(destination, Encoding.UTF8);
 
-            var temp = reader.ReadToEnd();
-
-            return CreateSerializer(rootNode, temp);
+            return CreateSerializer(rootNode, reader.ReadToEnd());
         }
     }
 }
