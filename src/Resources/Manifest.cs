@@ -11,7 +11,7 @@ namespace GalsaNia.Core.Resources
     /// </summary>
     public class LoaderCollection : IGraphLoader
     {
-        System.Collections.Generic.Dictionary<string, IGraphLoader> _loaders = new Dictionary<string, IGraphLoader>();
+        Dictionary<string, IGraphLoader> _loaders = new Dictionary<string, IGraphLoader>();
 
         public LoaderCollection()
         {
@@ -34,8 +34,7 @@ namespace GalsaNia.Core.Resources
 
         public void Load(IGraphSerializer data)
         {
-            IEnumerable<IGraphSerializer> nodes = data.GetChildNodes("*");
-            foreach (IGraphSerializer node in nodes)
+            foreach (IGraphSerializer node in data.GetChildNodes("*"))
             {
                 string nodeName = node.Name;
                 if (_loaders.ContainsKey(nodeName))
@@ -84,8 +83,7 @@ namespace GalsaNia.Core.Resources
             string xml ;
             if ( bytes != null )
             {
-                var enc = new ASCIIEncoding();
-                xml = enc.GetString(bytes);
+                xml = Encoding.ASCII.GetString(bytes);
             }
             else if ( text != null )
             {
