@@ -2,8 +2,8 @@ using System;
 
 namespace GalsaNia.Core.Service
 {
-    [System.AttributeUsage(System.AttributeTargets.Property)]
-    public class ServiceDependency : System.Attribute
+    [AttributeUsage(AttributeTargets.Property)]
+    public class ServiceDependency : Attribute
     {
         public string serviceName;
 

@@ -1,6 +1,5 @@
 using GalsaNia.Core.Utils;
 using System;
-using GalsaNia.Core.WebServices;
 using GalsaNia.Core.WebServices.RemoteServices;
 
 namespace GalsaNia.Core.WebServices.JsonRPC
